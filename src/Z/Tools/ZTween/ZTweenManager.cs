@@ -259,13 +259,13 @@ namespace Z.Tools.ZTween
 
         private static Vector3 GetEulerAnglesFromQuaternion(Quaternion quaternion)
         {
-            float xSqr = quaternion.w * quaternion.w;
+            float xSqr = quaternion.x * quaternion.x;
             float ySqr = quaternion.y * quaternion.y;
             float zSqr = quaternion.z * quaternion.z;
             return new Vector3
-                ((Mathf.Atan2(2 * quaternion.x * quaternion.w + 2 * quaternion.y * quaternion.z, 1 - 2 * (zSqr + xSqr))),
-                (Mathf.Asin(2 * (quaternion.x * quaternion.z - quaternion.w * quaternion.y))),
-                (Mathf.Atan2(2 * quaternion.x * quaternion.y + 2 * quaternion.z * quaternion.w, 1 - 2 * (ySqr + zSqr))));
+                ((Mathf.Asin(2 * (quaternion.x * quaternion.w - quaternion.y * quaternion.z))),
+                (Mathf.Atan2(2 * quaternion.y * quaternion.w + 2 * quaternion.x * quaternion.z, 1 - 2 * (xSqr + ySqr))),
+                (Mathf.Atan2(2 * quaternion.x * quaternion.y + 2 * quaternion.z * quaternion.w, 1 - 2 * (xSqr + zSqr)))) * Mathf.Rad2Deg;
         }
 
 
