@@ -13,6 +13,7 @@ public partial class Host
         camera.tag = "MainCamera";
         Add<Camera>(camera);
         var follow = Add<CameraSmoothFollow>(camera);
+        follow.camOffset = 0;
 
         Add<GameController>(Make("GameController"));
 
@@ -34,16 +35,16 @@ public partial class Host
         Add<Animator>(flame).runtimeAnimatorController = Controller(State("Burn", 0.5f, null, "Delete"));
         var fireballBehaviour = Make("Fireball Behaviour");
         Add<FireBallBehaviour>(fireballBehaviour);
-        Spell(fireball, 1, "Fireball", 5, 10, 6, SpellData.SpellEffectType.Damage, 8, Prefab(fireballEffect), Prefab(fireballBehaviour).GetComponent<SpellBehaviour>());
+        Spell(fireball, 1, "Fireball", 5, 12, 6, SpellData.SpellEffectType.Damage, 8, Prefab(fireballEffect), Prefab(fireballBehaviour).GetComponent<SpellBehaviour>());
         var heal = ScriptableObject.CreateInstance<SpellData>();
-        Spell(heal, 2, "Heal", 4, 10, 6, SpellData.SpellEffectType.Heal, 0, null, null);
+        Spell(heal, 2, "Heal", 4, 12, 6, SpellData.SpellEffectType.Heal, 0, null, null);
 
         var arc = Hero<ArcDraconus>("ArcDraconus", 0, 0, fireball, 30, 20, 4, 6, 6);
         Hero<HeroController>("Lancer", -2, -1, null, 40, 10, 5, 2, 5);
         Hero<Medica>("Medica", 2, -1, heal, 25, 30, 2, 5, 5);
         follow.target = arc.transform;
 
-        Monster("Goblin", 0, 16, 12, 2, 3);
+        Monster("Goblin", 0, 16, 24, 2, 3);
         Monster("Slime", 5, 18, 10, 1, 2);
         Monster("Wolf", -6, 18, 16, 3, 4);
         var rock = Make("Rock", null, -5, 0, 15);

@@ -151,8 +151,8 @@ public class BattleController : Talsaren.Singleton<BattleController> {
     }
 
     /// <summary>
-    /// Removing a hero shifts later indices, which can leave the stored lead index pointing at
-    /// another hero.
+    /// Removing a hero shifts later indices; the stored lead index follows its hero, and is -1
+    /// once the lead itself is removed.
     /// </summary>
     public bool RemoveCharacter(bool isCallerFriendly, GameObject character) {
         return isCallerFriendly ? RemoveHero(character) : RemoveEnemy(character);
@@ -194,6 +194,9 @@ public class BattleController : Talsaren.Singleton<BattleController> {
     }
     
     private bool RemoveHero(GameObject hero) {
+        var index = heroes.IndexOf(hero);
+        if (index == _curMain) _curMain = -1;
+        else if (index >= 0 && index < _curMain) _curMain--;
         return heroes.Remove(hero);
     }
 

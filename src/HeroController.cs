@@ -477,6 +477,11 @@ public class HeroController : CharBase
                 var effectClone = Instantiate(_spellInfo.VisualEffect, _curTarget.transform.position, Quaternion.identity) as GameObject;
             }
 
+            if (_spellInfo.Behaviour != null)
+            {
+                _spellInfo.Behaviour.Apply();
+            }
+
             switch (_spellInfo.EffectType)
             {
                 case SpellData.SpellEffectType.Damage:

@@ -13,10 +13,6 @@ public class Medica : HeroController
     {
         base.Awake();
 
-        // HeroController.Awake has already subscribed the virtual OnMagicAnimDone, so this adds a
-        // second subscription and the override is called twice per cast.
-        GetComponent<CharMagicHandler>().OnMagicDone += OnMagicAnimDone;
-
         // new state
         _stateMachine.AddState((int)StateType.Magic, UpdateMagic, EnterMagic, LeaveMagic);
     }

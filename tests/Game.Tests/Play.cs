@@ -23,6 +23,8 @@ public class Play
     public Play(string scene)
     {
         Console.SetOut(output);
+        // Each test is a new launch of the game: the static input mode starts in button mode.
+        GameController.inputMode = 1;
         host = new Host(scene);
     }
 
