@@ -65,7 +65,8 @@ public class AcademyCharacter : AcademyObject {
         _currentNode = start;
         transform.position = _currentNode.transform.position;
         FindDestination();
-        FindNextNode();
+        // A student that found no free spot has put itself away and takes no step.
+        if (gameObject.activeSelf) FindNextNode();
     }
 
     /// <summary>

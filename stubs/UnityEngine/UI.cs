@@ -110,8 +110,12 @@ namespace UnityEngine.EventSystems
             {
                 var s = clicks.Dequeue();
                 _clickFrame = Time.frameCount;
-                if (s is Button) ((Button)s).onClick.Invoke();
-                else if (s is Toggle) ((Toggle)s).isOn = !((Toggle)s).isOn;
+                try
+                {
+                    if (s is Button) ((Button)s).onClick.Invoke();
+                    else if (s is Toggle) ((Toggle)s).isOn = !((Toggle)s).isOn;
+                }
+                catch (System.Exception e) { Debug.LogError(e.GetType().Name + ": " + e.Message + " (" + s.name + ")"); }
             }
         }
     }
