@@ -312,9 +312,11 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { _ints[name] = value; }
         public int GetInteger(string name) { int v; return _ints.TryGetValue(name, out v) ? v : 0; }
 
+        AnimatorState Current { get { return _state ?? (runtimeAnimatorController == null ? null : _state = runtimeAnimatorController.states[0]); } }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return _state == null ? new AnimatorStateInfo() : new AnimatorStateInfo(_state.name, _time / _state.length);
+            return Current == null ? new AnimatorStateInfo() : new AnimatorStateInfo(_state.name, _time / _state.length);
         }
 
         internal void Step(float dt)
@@ -347,7 +349,7 @@ namespace UnityEngine
             }
         }
 
-        public string stateName { get { return _state == null ? "" : _state.name; } }
+        public string stateName { get { return Current == null ? "" : _state.name; } }
     }
 
     /// <summary>A blank placeholder for the game's art: a name and a size.</summary>

@@ -7,7 +7,7 @@ using Z.Tools.ZTween;
 
 public class ZTweenTests
 {
-    readonly Play play = new Play("tools");
+    readonly Play play = new Play("academy");
     readonly GameObject thing = new GameObject("Thing");
     bool finished;
 
@@ -85,12 +85,12 @@ public class ZTweenTests
         ZTweenManager.DisposeAll();
         ZTweenManager.Initialize(100);
         var tweens = new List<ZTween>();
-        for (var i = 0; i < 8; i++) tweens.Add(ZTweenManager.ValueFromTo(0, 1, 0.2f));
+        for (var i = 0; i < 16; i++) tweens.Add(ZTweenManager.ValueFromTo(0, 1, 0.2f));
         Assert.DoesNotContain(null, tweens);
         Assert.Null(ZTweenManager.ValueFromTo(0, 1, 0.2f));
         Assert.Contains("error: All ZTween are active!", play.Do());
         play.Do("wait 0.3");
-        for (var i = 0; i < 8; i++) Assert.Contains(ZTweenManager.ValueFromTo(0, 1, 0.2f), tweens);
+        for (var i = 0; i < 16; i++) Assert.Contains(ZTweenManager.ValueFromTo(0, 1, 0.2f), tweens);
         ZTweenManager.DisposeAll();
     }
 
@@ -122,7 +122,7 @@ public class StateMachineTests
 
     public class Keeper : SingletonPersistent<Keeper> { }
 
-    readonly Play play = new Play("tools");
+    readonly Play play = new Play("academy");
 
     [Fact]
     public void LeavesThenEntersOnLateUpdateAndUpdatesEachFrame()
@@ -163,7 +163,7 @@ public class StateMachineTests
         new GameObject("Second", typeof(Keeper));
         play.Do("wait 0.02");
         Assert.Null(Play.Find("Second"));
-        new Play("tools");
+        new Play("academy");
         Assert.Same(first, Keeper.Instance);
         Assert.True(first);
     }

@@ -16,8 +16,8 @@ public class Play
     [ModuleInitializer]
     internal static void Boot()
     {
-        // As a game's boot code would, before the first tween: the pool holds eight.
-        Z.Tools.ZTween.ZTweenManager.Initialize(8);
+        // As a game's boot code would, before the first tween: the pool holds sixteen.
+        Z.Tools.ZTween.ZTweenManager.Initialize(16);
     }
 
     public Play(string scene)
