@@ -9,10 +9,8 @@ public partial class Host
 {
     static void BuildAcademy()
     {
-        var camera = Make("Main Camera", null, 0, 15, -30);
+        var camera = Camera("Main Camera", 0, 15, -30, 40);
         camera.tag = "MainCamera";
-        camera.transform.rotation = Quaternion.Euler(40, 0, 0);
-        Add<Camera>(camera);
         Add<AcademyCamera>(camera);
 
         Add<EventSystem>(Make("EventSystem"));

@@ -9,9 +9,8 @@ public partial class Host
         LayerMask.DefineLayer(8, "Hero");
         LayerMask.DefineLayer(9, "Monster");
 
-        var camera = Make("Main Camera", null, 0, 10, -10);
+        var camera = Camera("Main Camera", 0, 10, -10, 0);
         camera.tag = "MainCamera";
-        Add<Camera>(camera);
         var follow = Add<CameraSmoothFollow>(camera);
         follow.camOffset = 0;
 

@@ -7,19 +7,17 @@ public partial class Host
 {
     static void BuildTools()
     {
-        var main = Make("Main Camera", null, 0, 5, -10);
+        var main = Camera("Main Camera", 0, 5, -10, 26.57f);
         main.tag = "MainCamera";
-        main.transform.rotation = Quaternion.Euler(26.57f, 0, 0);
-        Add<Camera>(main);
         Add<TestCameraProjection>(main);
 
         var cube = Make("Cube");
         Set(Add<SphereCollider>(cube), "radius", 0.5f);
 
-        Add<ObliqueCamera>(Camera("Oblique Camera", 0, 5, -10));
-        Add<Scissor>(Camera("Scissor Camera", 0, 5, -10)).scissorRect = new Rect(-0.2f, 0.1f, 0.5f, 1.2f);
-        Add<CameraFollow>(Camera("Follow Camera", 0, 6, -8)).target = cube.transform;
-        var orbit = Add<TestCameraOrbit>(Camera("Orbit Camera", 0, 0, 0));
+        Add<ObliqueCamera>(Camera("Oblique Camera", 0, 5, -10, 26.57f));
+        Add<Scissor>(Camera("Scissor Camera", 0, 5, -10, 26.57f)).scissorRect = new Rect(-0.2f, 0.1f, 0.5f, 1.2f);
+        Add<CameraFollow>(Camera("Follow Camera", 0, 6, -8, 26.57f)).target = cube.transform;
+        var orbit = Add<TestCameraOrbit>(Camera("Orbit Camera", 0, 0, 0, 26.57f));
         orbit.camRotY = 30;
         orbit.thing = cube;
 
@@ -35,13 +33,5 @@ public partial class Host
 
         // The cube's round trip, as the scene's tween asset plays it.
         ZTweenManager.MovePositionInPaths(cube.transform, new[] { Vector3.zero, new Vector3(4, 0, 0), new Vector3(4, 0, 4), new Vector3(0, 0, 4), Vector3.zero }, 8);
-    }
-
-    static GameObject Camera(string name, float x, float y, float z)
-    {
-        var go = Make(name, null, x, y, z);
-        go.transform.rotation = Quaternion.Euler(26.57f, 0, 0);
-        Add<Camera>(go);
-        return go;
     }
 }
