@@ -159,8 +159,9 @@ public class AcademyUIController : Talsaren.Singleton<AcademyUIController>
 		// Scrolls back to the top after a redraw.
 		QuestButtonRoot.parent.GetComponent<ScrollRect>().normalizedPosition = new Vector2(0, 1.0f);
 		
-		// Selects the first quest, which assumes the list is not empty; an empty list throws here.
-		OnQuestDetailChanged(0);
+		// Selects the first quest; an empty list has none to show or accept.
+		if (quests.Count > 0) OnQuestDetailChanged(0);
+		else AcceptQuestButton.gameObject.SetActive(false);
 	}
 	
 	public void OnQuestDetailChanged(int idx)
@@ -184,6 +185,7 @@ public class AcademyUIController : Talsaren.Singleton<AcademyUIController>
 	public void DrawStudentList(List<AcademyCharacter> characters)
 	{
 		SelectedPartyIdxs.Clear();
+		SelectedCountText.text = SelectedPartyIdxs.Count.ToString();
 		EmbarkButton.gameObject.SetActive(false);
 		
 		for (var i = PartyButtonRoot.childCount - 1; i >= 0; --i) {

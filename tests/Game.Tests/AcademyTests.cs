@@ -116,6 +116,13 @@ public class AcademyTests
         play.Do("click Errand Tab", "wait 0.05");
         Assert.Equal(new[] { "Demo Errand Quest" }, Texts(list, "Name"));
         Assert.False(Find("Hunt Tab").GetComponent<Toggle>().isOn);
+
+        Find("Academy").GetComponent<AcademyController>().ErrandQuests.Clear();
+        Assert.DoesNotContain("error", play.Do("click Hunt Tab", "wait 0.05", "click Errand Tab", "wait 0.05"));
+        Assert.Equal(0, list.childCount);
+        Assert.False(Find("Accept").activeSelf);
+        play.Do("click Hunt Tab", "wait 0.05");
+        Assert.True(Find("Accept").activeSelf);
     }
 
     [Fact]
