@@ -227,10 +227,10 @@ public class CharBase : MonoBehaviour
             Vector3 distance = searchSource[i].transform.position - transform.position;
 
             // Length walked along the path: from our position to the first corner, then corner to
-            // corner. With fewer than two corners it stays 0, which passes any range test.
+            // corner. With fewer than two corners the target can't be reached, so it is out of range.
             NavMeshPath path = new NavMeshPath();
             _nav.CalculatePath(searchSource[i].transform.position, path);
-            float pathDistance = 0;
+            float pathDistance = path.corners.Length < 2 ? float.PositiveInfinity : 0;
             for (int j = 0; j < path.corners.Length - 1; j++)
             {
                 if (j == 0) pathDistance = Vector3.Distance(transform.position, path.corners[j]);

@@ -431,6 +431,13 @@ public class HeroController : CharBase
         }
     }
 
+    protected override void LeaveChase()
+    {
+        base.LeaveChase();
+        // A chase that ends without a cast must not leave the next melee chase at spell range.
+        _isChaseForMagic = false;
+    }
+
     protected override void EnterAttack()
     {
         base.EnterAttack();

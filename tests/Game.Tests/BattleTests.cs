@@ -211,6 +211,16 @@ public class BattleTests
     }
 
     [Fact]
+    public void ASpellChaseCutShortLeavesTheNextChaseAtMeleeRange()
+    {
+        play.Do("axis Vertical 1", "wait 0.8", "axis Vertical 0", "key Z", "wait 0.1");
+        Assert.Equal((int)Talsaren.State.StateType.Chase, State("ArcDraconus"));
+        play.Do("axis Vertical -1", "wait 0.3", "axis Vertical 0", "wait 0.5");
+        Assert.DoesNotContain("burn", play.Do("axis Vertical 1", "wait 0.9", "axis Vertical 0", "wait 3"));
+        Assert.Equal((int)AiState.Attack, State("ArcDraconus"));
+    }
+
+    [Fact]
     public void SpellOrderWaitsWhileAnAttackPlaysAndNeedsMana()
     {
         Place("ArcDraconus", 0, 14.9f);
