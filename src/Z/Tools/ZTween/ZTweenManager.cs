@@ -822,7 +822,7 @@ namespace Z.Tools.ZTween
                     new Vector3(to.r, to.g, to.b),
                     timeLength,
                     isAutoPlay,
-                    true, false,
+                    false, true,
                     GetZTween(), ZTweenActionType.COLOR_SPRITE);
 
         }
