@@ -57,7 +57,6 @@ public class ToolsTests
         Assert.InRange(lag, 0.01f, 1);
         var pivot = Position("Cube");
         Assert.True(Vector3.Distance(pivot + Quaternion.Euler(53, 30, 0) * new Vector3(0, 0, -10), Position("Orbit Camera")) < 0.05f);
-        Assert.InRange(Vector3.Distance(pivot, Position("Orbit Camera")), 9.95f, 10.05f);
         play.Do("wait 8");
         Assert.True(Vector3.Distance(Position("Follow Camera"), new Vector3(0, 6, -8)) < 0.01f);
         Assert.True(Vector3.Distance(Play.Find("Sign").transform.forward, Play.Find("Main Camera").transform.forward) < 1e-3f);
