@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UIObject = UnityEngine.GameObject;
 
 /// <summary>
 /// Drives the academy screens: hover and selection labels, the quest list, party picking, quest
@@ -10,8 +9,8 @@ using UIObject = UnityEngine.GameObject;
 /// </summary>
 public class AcademyUIController : Talsaren.Singleton<AcademyUIController>
 {
-	public UIObject QuestButtonPrefab;
-	public UIObject StudentButtonPrefab;
+	public GameObject QuestButtonPrefab;
+	public GameObject StudentButtonPrefab;
 	public Transform CharacterDetailRoot;
 	
 	// Quest data
