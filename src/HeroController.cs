@@ -68,7 +68,7 @@ public class HeroController : CharBase
         if (_isMain)
         {
             CheckInput();
-            CheckInput2();
+            CheckSpellInput();
         }
     }
 
@@ -76,7 +76,7 @@ public class HeroController : CharBase
     /// Casts the equipped spell on Z or joystick button 1. Only Enemy spells find a target here, so
     /// other target types never cast from this key.
     /// </summary>
-    private void CheckInput2()
+    private void CheckSpellInput()
     {
         if (Input.GetKeyDown(KeyCode.Z) || Input.GetKeyDown(KeyCode.JoystickButton1))
         {
