@@ -78,9 +78,9 @@ public class AcademyController : Singleton<AcademyController>
         Characters = new List<AcademyCharacter>();
 
         // Get children of SPAWN
-        foreach (Transform children in CharactersRoot)
+        foreach (Transform child in CharactersRoot)
         {
-            var academyCharacterScript = children.GetComponent<AcademyCharacter>();
+            var academyCharacterScript = child.GetComponent<AcademyCharacter>();
 
             if (academyCharacterScript != null)
             {

@@ -129,15 +129,15 @@ public class BattleController : Talsaren.Singleton<BattleController> {
         // Followers take follow points in hero order, skipping the lead, so point i goes to the
         // i-th non-lead hero.
         var followPoints = mainHero.GetComponentInChildren<FollowPoints>();
-        var mode = 0;
+        var heroIndex = 0;
         var i = 0;
         foreach (var hero in heroes) {
-            if (mode != _curMain) {
+            if (heroIndex != _curMain) {
                 var heroController = hero.GetComponent<HeroController>();
                 heroController.SetAsNpc(followPoints.GetFollowTarget(i), mainHero.transform);
                 i++;
             }
-            mode++;
+            heroIndex++;
         }
         GuiBattleController.Instance.SetMainHero(index);
     }

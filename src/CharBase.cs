@@ -224,7 +224,7 @@ public class CharBase : MonoBehaviour
             }
 
             //Calculate the distance to the target and its direction
-            Vector3 distance = searchSource[i].transform.position - transform.position;
+            Vector3 direction = searchSource[i].transform.position - transform.position;
 
             // Length walked along the path: from our position to the first corner, then corner to
             // corner. With fewer than two corners the target can't be reached, so it is out of range.
@@ -248,7 +248,7 @@ public class CharBase : MonoBehaviour
                     singleChar.distance = pathDistance;
                     // direction is the straight vector used for the sight ray; distance is the
                     // path length used for range and sorting.
-                    singleChar.direction = distance;
+                    singleChar.direction = direction;
                     singleChar.character = searchSource[i];
 
                     availableTargets.Add(singleChar);
