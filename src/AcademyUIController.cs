@@ -310,10 +310,9 @@ public class AcademyUIController : Talsaren.Singleton<AcademyUIController>
 		var totalYear = totalMonth / 12;
 		var week = totalWeekCount % 4;
 		var month = totalMonth % 12;
-		var year = totalYear;
 		
 		WeekText.text = (week + 1).ToString();
 		MonthText.text = (month + 1).ToString().PadLeft(2, '0');
-		YearText.text = year.ToString().PadLeft(2, '0');
+		YearText.text = totalYear.ToString().PadLeft(2, '0');
 	}
 }

@@ -239,8 +239,7 @@ public class HeroController : CharBase
                         // hero stops as soon as the keys are released.
                         _nav.Move(cameraSpace * _stat.MoveSpeed * Time.deltaTime);
 
-                        Quaternion direction = Quaternion.LookRotation(cameraSpace);
-                        transform.rotation = direction;
+                        transform.rotation = Quaternion.LookRotation(cameraSpace);
 
                         _anim.SetBool("IsMove", true);
                         _stateMachine.NextStateId = (int)StateType.Control;
@@ -481,7 +480,7 @@ public class HeroController : CharBase
         {
             if (_spellInfo.VisualEffect != null)
             {
-                var effectClone = Instantiate(_spellInfo.VisualEffect, _curTarget.transform.position, Quaternion.identity) as GameObject;
+                Instantiate(_spellInfo.VisualEffect, _curTarget.transform.position, Quaternion.identity);
             }
 
             if (_spellInfo.Behaviour != null)

@@ -14,9 +14,7 @@ public class TestCameraOrbit : MonoBehaviour
         transform.rotation = Quaternion.Euler(camRotX, camRotY, 0);
 
         // Requires thing to be assigned; otherwise this throws every frame.
-        Vector3 tempPosition = RotatePointAroundPivot(thing.transform.position + new Vector3(0, 0, -camDistance), thing.transform.position, new Vector3(camRotX, camRotY, 0));
-
-        transform.position = tempPosition;
+        transform.position = RotatePointAroundPivot(thing.transform.position + new Vector3(0, 0, -camDistance), thing.transform.position, new Vector3(camRotX, camRotY, 0));
     }
 
 
